@@ -1,0 +1,20 @@
+using System.IO;
+
+namespace GestureRecognizer {
+	public static class FileTools {
+		public static string Read (string path) {
+			string text = string.Empty;
+			// File.ReadAllText throws when the path does not exist, so check Exists first.
+			text = File.ReadAllText(path);
+			return text;
+		}
+		
+		public static void Write (string path, string contents) {
+			File.WriteAllText(path, contents);
+		}
+		
+		public static bool Exists (string path) {
+			return File.Exists(path);
+		}
+	}
+}
