@@ -27,9 +27,12 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void DeathStopsTimeStoresTheHighScoreAndTheScoreOnDisable () {
+	public void DeathStopsTimeStoresTheHighScoreOnlyWhenBeatenAndTheScoreOnDisable () {
 		Scene.Level(() => { });
-		Scene.controller.UpdateScore(100);
+		PlayerPrefs.SetInt("HighScore", 500);
+		Scene.controller.Die();
+		Assert.Equal(500, PlayerPrefs.GetInt("HighScore"));
+		Scene.controller.UpdateScore(1000);
 		Scene.controller.Die();
 		Scene.Frames(5);
 		int score = Scene.Score;
@@ -39,14 +42,6 @@ public class GameTests {
 		Assert.Contains("You Died\nTry Again!", Scene.Drawn);
 		Engine.Load("MainMenu");
 		Assert.Equal(score, PlayerPrefs.GetInt("Score"));
-	}
-
-	[Fact]
-	public void HighScoreOnlyRises () {
-		Scene.Level(() => { });
-		PlayerPrefs.SetInt("HighScore", 500);
-		Scene.controller.Die();
-		Assert.Equal(500, PlayerPrefs.GetInt("HighScore"));
 	}
 
 	[Fact]
@@ -81,7 +76,7 @@ public class GameTests {
 		Receiver r = null;
 		Scene.Level(() => {
 			Application.platform = platform;
-			r = Scene.Piece("Target", 1, 1, new Vector3(2, 2, 0)).AddComponent<Receiver>();
+			r = Scene.At(Scenes.Piece("Target", 1, 1, true), new Vector3(2, 2, 0)).AddComponent<Receiver>();
 		});
 		return r;
 	}
@@ -90,21 +85,13 @@ public class GameTests {
 	public void PressAndReleaseSendsClickOrSwipeToTheColliderUnderThePress () {
 		Receiver r = Target();
 		Vector2 p = Scene.OnScreen(r.gameObject);
-		Scene.Drag(p);
-		Scene.Drag(p, p + new Vector2(200, 0));
 		Scene.Drag(p + new Vector2(0, 100), p);
-		Assert.Equal(new[] { "Click", "RightSwipe" }, r.got);
-	}
-
-	[Fact]
-	public void SwipesShorterThanMinSwipeLengthAreClicksAndTheLargerAxisWins () {
-		Receiver r = Target();
-		Vector2 p = Scene.OnScreen(r.gameObject);
 		Scene.Drag(p, p + new Vector2(-49, 0));
 		Scene.Drag(p, p + new Vector2(-50, 0));
+		Scene.Drag(p, p + new Vector2(70, 60));
 		Scene.Drag(p, p + new Vector2(30, 60));
 		Scene.Drag(p, p + new Vector2(40, -40));
-		Assert.Equal(new[] { "Click", "LeftSwipe", "UpSwipe", "DownSwipe" }, r.got);
+		Assert.Equal(new[] { "Click", "LeftSwipe", "RightSwipe", "UpSwipe", "DownSwipe" }, r.got);
 	}
 
 	[Fact]
@@ -121,7 +108,7 @@ public class GameTests {
 	[Fact]
 	public void BarrierTakesAHealthEachClickAndPaysWhenDestroyed () {
 		GameObject barrier = null;
-		Scene.Level(() => barrier = Scene.Barrier(new Vector3(2, 0, 0)));
+		Scene.Level(() => barrier = Scene.Spawned(Scenes.Barrier(), new Vector3(2, 0, 0)));
 		Time.timeScale = 0;
 		int before = Scene.Score;
 		Scene.Drag(Scene.OnScreen(barrier));
@@ -135,7 +122,7 @@ public class GameTests {
 	[Fact]
 	public void SwipesOverAPitBuildItsBridgeOnce () {
 		GameObject pit = null;
-		Scene.Level(() => pit = ((GameObject)Object.Instantiate(Scene.PitPrefab(), new Vector3(2, 0, 0), Quaternion.identity)).transform.Cast<Transform>().First().gameObject);
+		Scene.Level(() => pit = Scene.Spawned(Scenes.Pit(), new Vector3(2, 0, 0)));
 		Time.timeScale = 0;
 		int before = Scene.Score;
 		Vector2 p = Scene.OnScreen(pit);

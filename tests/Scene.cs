@@ -20,7 +20,7 @@ static class Scene {
 		Input.mouseHeld = false;
 		Input.touches = new Touch[0];
 		Application.platform = RuntimePlatform.LinuxPlayer;
-		Engine.AddScene("MainMenu", () => new GameObject("Menu").AddComponent<MenuController>());
+		Engine.AddScene("MainMenu", Scenes.MainMenu);
 		Engine.AddScene("ProtoLevel", () => {
 			new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
 			GameObject g = new GameObject("GameController");
@@ -72,38 +72,15 @@ static class Scene {
 		return log.ToString();
 	}
 
-	// A piece as GroundSpawn places it: a root at its bottom-left corner and the tagged body,
-	// which this returns, with its sprite and collider.
-	public static GameObject Piece (string tag, float width, float height, Vector3 corner, bool trigger = true) {
-		var root = new GameObject(tag);
-		var body = new GameObject(tag + " body") { tag = tag };
-		body.transform.parent = root.transform;
-		body.transform.localPosition = new Vector3(width / 2, height / 2, 0);
-		body.AddComponent<SpriteRenderer>().sprite = new Sprite { bounds = new Bounds(Vector3.zero, new Vector3(width, height, 0)) };
-		Collider2D c = body.AddComponent<Collider2D>();
-		c.size = new Vector2(width, height);
-		c.isTrigger = trigger;
-		root.transform.position = corner;
+	// Places the root of a piece built by the example's Scenes at a bottom-left corner.
+	public static GameObject At (GameObject body, Vector3 corner) {
+		body.transform.parent.position = corner;
 		return body;
 	}
 
-	public static GameObject Barrier (Vector3 corner) {
-		GameObject body = Piece("Barrier", 1, 1, corner);
-		body.AddComponent<HealthBar>().maxHealth = 3;
-		body.AddComponent<Destructible>();
-		body.AddComponent<Killbox>();
-		return body;
-	}
+	// Spawns a prefab of the example's Scenes as GroundSpawn does, and returns its tagged body.
+	public static GameObject Spawned (GameObject prefab, Vector3 corner) =>
+		Body((GameObject)UnityEngine.Object.Instantiate(prefab, corner, Quaternion.identity));
 
-	public static GameObject PitPrefab () {
-		GameObject body = Piece("Pit", 2, 1, Vector3.zero);
-		body.AddComponent<Killbox>();
-		body.AddComponent<HealthBar>().maxHealth = 2;
-		var placement = new GameObject("BridgePlacement");
-		placement.transform.parent = body.transform;
-		BridgeBuilder builder = body.AddComponent<BridgeBuilder>();
-		builder.BridgePlacement = placement;
-		builder.BridgePrefab = Engine.Prefab(new GameObject("Bridge"));
-		return Engine.Prefab(body.transform.parent.gameObject);
-	}
+	public static GameObject Body (GameObject root) => root.transform.Cast<Transform>().First().gameObject;
 }

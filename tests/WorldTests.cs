@@ -4,35 +4,29 @@ using Xunit;
 
 public class WorldTests {
 	[Fact]
-	public void HealthBarIsFilledByCurrentOverMaxHealthAboveTheObject () {
+	public void HealthBarIsFilledByCurrentOverMaxHealthAboveTheObjectAndHidesWhenAsked () {
 		HealthBar bar = null;
 		Scene.Level(() => {
-			bar = Scene.Piece("Thing", 2, 1, new Vector3(2, 0, 0)).AddComponent<HealthBar>();
+			bar = Scene.At(Scenes.Piece("Thing", 2, 1, true), new Vector3(2, 0, 0)).AddComponent<HealthBar>();
 			bar.maxHealth = 4;
 			bar.currentHealth = 2;
 		});
-		var boxes = GUI.drawn.Where(d => d.image?.name == "Progress Bar").ToArray();
-		Assert.Equal(2, boxes.Length);
-		Assert.Equal((new Rect(590, 260, 100, 20), Color.white), (boxes[0].rect, boxes[0].color));
-		Assert.Equal((new Rect(590, 260, 50, 20), Color.black), (boxes[1].rect, boxes[1].color));
-	}
-
-	[Fact]
-	public void HealthBarHidesWhenAskedAndIsEmptyAtMaxHealthZero () {
-		HealthBar bar = null;
-		Scene.Level(() => bar = Scene.Piece("Thing", 2, 1, new Vector3(2, 0, 0)).AddComponent<HealthBar>());
+		Assert.Equal(new[] { (new Rect(590, 260, 100, 20), Color.white), (new Rect(590, 260, 50, 20), Color.black) }, Bars().Select(d => (d.rect, d.color)));
 		bar.HideOnFull = true;
+		bar.currentHealth = 4;
 		Scene.Frames(1);
-		Assert.Empty(GUI.drawn.Where(d => d.image?.name == "Progress Bar"));
+		Assert.Empty(Bars());
 		bar.HideOnEmpty = true;
 		bar.currentHealth = 0;
 		Scene.Frames(1);
-		Assert.Empty(GUI.drawn.Where(d => d.image?.name == "Progress Bar"));
+		Assert.Empty(Bars());
 		bar.HideOnFull = bar.HideOnEmpty = false;
 		bar.maxHealth = 0;
 		Scene.Frames(1);
-		Assert.Equal(new[] { 100f, 0f }, GUI.drawn.Where(d => d.image?.name == "Progress Bar").Select(d => d.rect.width));
+		Assert.Equal(new[] { 100f, 0f }, Bars().Select(d => d.rect.width));
 	}
+
+	static (string text, Texture image, Rect rect, Color color)[] Bars () => GUI.drawn.Where(d => d.image?.name == "Progress Bar").ToArray();
 
 	static GroundSpawn Spawner (GameObject[] pits, GameObject[] barriers) {
 		GroundSpawn spawn = null;
@@ -43,10 +37,10 @@ public class WorldTests {
 			c.size = new Vector2(0.02f, 20);
 			trigger.transform.position = new Vector3(1, -3, 0);
 			spawn = trigger.AddComponent<GroundSpawn>();
-			spawn.Floors = new[] { Engine.Prefab(Scene.Piece("Ground", 2, 3, Vector3.zero, false).transform.parent.gameObject) };
+			spawn.Floors = new[] { Scenes.Prefab(Scenes.Piece("Ground", 2, 3, false)) };
 			spawn.Pits = pits == null ? new GameObject[0] : pits;
 			spawn.Barriers = barriers == null ? new GameObject[0] : barriers;
-			spawn.lastSpawned = Scene.Piece("Ground", 4, 1, new Vector3(0, -3, 0), false).transform.parent.gameObject;
+			spawn.lastSpawned = Scene.At(Scenes.Piece("Ground", 4, 1, false), new Vector3(0, -3, 0)).transform.parent.gameObject;
 		});
 		return spawn;
 	}
@@ -56,7 +50,7 @@ public class WorldTests {
 		float x = spawn.lastSpawned.transform.position.x + spawn.lastSpawned.getObjectSize().x;
 		spawn.transform.position = new Vector3(x + 0.01f, -3, 0);
 		Scene.Frames(2);
-		return spawn.lastSpawned.transform.Cast<Transform>().First().tag;
+		return Scene.Body(spawn.lastSpawned).tag;
 	}
 
 	[Fact]
@@ -69,7 +63,7 @@ public class WorldTests {
 
 	[Fact]
 	public void PitsKeepTheirMinimumDistance () {
-		GroundSpawn spawn = Spawner(new[] { Scene.PitPrefab() }, null);
+		GroundSpawn spawn = Spawner(new[] { Scenes.Pit() }, null);
 		spawn.pitChance = 1;
 		spawn.minDistBetweenPits = 2;
 		var tags = Enumerable.Range(0, 5).Select(i => Advance(spawn)).ToArray();
@@ -78,7 +72,7 @@ public class WorldTests {
 
 	[Fact]
 	public void ABarrierIsForcedOnAFloorAfterMaxDistSinceObstacle () {
-		GameObject barrier = Engine.Prefab(Scene.Barrier(Vector3.zero).transform.parent.gameObject);
+		GameObject barrier = Scenes.Barrier();
 		GroundSpawn spawn = Spawner(null, new[] { barrier });
 		spawn.barrierChance = 0;
 		Advance(spawn);
@@ -101,7 +95,7 @@ public class WorldTests {
 
 	[Fact]
 	public void KillboxEndsTheRunWhenThePlayerEnters () {
-		Scene.Level(() => Scene.Piece("Pit", 2, 1, new Vector3(5, 0, 0)).AddComponent<Killbox>());
+		Scene.Level(() => Scene.At(Scenes.Piece("Pit", 2, 1, true), new Vector3(5, 0, 0)).AddComponent<Killbox>());
 		Assert.Equal(GameController.GameState.Running, Scene.controller.currentState);
 		Scene.player.transform.position = new Vector3(6, 0.5f, 0);
 		Scene.Frames(1);
@@ -116,7 +110,7 @@ public class WorldTests {
 			box.AddComponent<Collider2D>().isTrigger = true;
 			box.AddComponent<OffscreenKillbox>();
 			box.transform.position = new Vector3(10, 0, 0);
-			piece = Scene.Piece("Ground", 2, 1, new Vector3(8.6f, -0.5f, 0), false).transform.parent.gameObject;
+			piece = Scene.At(Scenes.Piece("Ground", 2, 1, false), new Vector3(8.6f, -0.5f, 0)).transform.parent.gameObject;
 		});
 		Assert.False(piece);
 		Scene.player.transform.position = new Vector3(10, 0, 0);
