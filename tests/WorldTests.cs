@@ -140,8 +140,8 @@ public class WorldTests {
 	public void DrawnGesturesAreMatchedAgainstTheLibrary () {
 		Scene.Level(() => { });
 		string log = Scene.Log(() => {
-			Scene.Drag(new Vector2(100, 400), new Vector2(150, 300), new Vector2(200, 400));
-			Scene.Drag(Enumerable.Range(0, 17).Select(i => new Vector2(300 + 50 * (float)System.Math.Cos(i * 0.4), 300 + 50 * (float)System.Math.Sin(i * 0.4))).ToArray());
+			Scene.Drag(new Vector2(100, 500), new Vector2(200, 300), new Vector2(300, 500));
+			Scene.Drag(Enumerable.Range(0, 17).Select(i => new Vector2(300 + 20 * (float)System.Math.Cos(i * 0.4), 300 + 20 * (float)System.Math.Sin(i * 0.4))).ToArray());
 		});
 		Assert.Contains("Gesture is V and scored : ", log);
 		Assert.Contains("Gesture is Circle and scored : ", log);
