@@ -90,8 +90,7 @@ namespace UnityEngine {
 		public static GameObject Find (string name) => Engine.scene.FirstOrDefault(g => g && g.name == name);
 
 		public void SendMessage (string methodName, SendMessageOptions options) {
-			foreach (Component c in components.ToArray())
-				Send(c, methodName);
+			SendAll(methodName);
 		}
 
 		// Calls the named method, private too, on one component if it has one.
