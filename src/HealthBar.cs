@@ -41,7 +41,7 @@ public class HealthBar : MonoBehaviour
         // into the pixel width used to centre the bar.
         objectWidth = gameObject.transform.localScale.x * spriteRenderer.sprite.bounds.size.x * 60;
         //Load Progress Bar texture from Resources
-        progressBarTexture = Resources.Load<Texture>(@"Spites\Progress Bar");
+        progressBarTexture = Resources.Load<Texture>("Spites/Progress Bar");
     }
 
     // Update is called once per frame

@@ -11,6 +11,7 @@ public class OffscreenKillbox : MonoBehaviour
 
             // Pauses the editor (so you can fix it in the editor), but not the game
             Debug.Break();
+            return;
         }
 
         // Objects should be the parent of groud/barrier/pit rather than the object itself, so we destroy the parent!

@@ -115,6 +115,7 @@ public class WorldTests {
 		Assert.False(piece);
 		Scene.player.transform.position = new Vector3(10, 0, 0);
 		Assert.Contains("Debug.Break", Scene.Log(() => Scene.Frames(1)));
+		Assert.True(Scene.player);
 	}
 
 	[Fact]

@@ -73,7 +73,7 @@ namespace UnityEngine {
 	public static class Resources {
 		// Finds the file of any extension under the program's own Resources folder.
 		public static T Load<T> (string path) where T : Object, new() {
-			string file = Path.Combine(Application.dataPath, "Resources", path.Replace('\\', '/'));
+			string file = Path.Combine(Application.dataPath, "Resources", path);
 			string folder = Path.GetDirectoryName(file);
 			if (!Directory.Exists(folder) || Directory.GetFiles(folder, Path.GetFileName(file) + ".*").Length == 0)
 				return null;
