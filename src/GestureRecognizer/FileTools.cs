@@ -3,10 +3,8 @@ using System.IO;
 namespace GestureRecognizer {
 	public static class FileTools {
 		public static string Read (string path) {
-			string text = string.Empty;
 			// File.ReadAllText throws when the path does not exist, so check Exists first.
-			text = File.ReadAllText(path);
-			return text;
+			return File.ReadAllText(path);
 		}
 		
 		public static void Write (string path, string contents) {
