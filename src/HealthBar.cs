@@ -35,7 +35,6 @@ public class HealthBar : MonoBehaviour
 		cam = Camera.main;
 		thisTransform = transform;
 
-        Vector3 size = GameObjectExtensions.getObjectSize(gameObject);
         SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
         // Needs a SpriteRenderer with a sprite on this object; the factor of 60 turns world width
         // into the pixel width used to centre the bar.
@@ -61,7 +60,7 @@ public class HealthBar : MonoBehaviour
             return 0;
         }
         else{
-            return (float)currentHealth/(float)maxHealth;
+            return (float)currentHealth/maxHealth;
         }
     }
 
