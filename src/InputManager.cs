@@ -103,13 +103,13 @@ public class InputManager : MonoBehaviour
     /// </summary>
     private void sendInputMessage(Vector3 position, string message){
 
-        Vector3 screenPos = Camera.main.ScreenToWorldPoint(position);
+        Vector3 worldPos = Camera.main.ScreenToWorldPoint(position);
 
-        Vector2 screenPos2D = new Vector2(screenPos.x, screenPos.y);
+        Vector2 worldPos2D = new Vector2(worldPos.x, worldPos.y);
 
         // Only one collider at the point is returned, so overlapping objects don't all receive the
         // message.
-        Collider2D hit = Physics2D.OverlapPoint(screenPos2D);
+        Collider2D hit = Physics2D.OverlapPoint(worldPos2D);
 
         if(hit){
             hit.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
